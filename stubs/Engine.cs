@@ -26,6 +26,7 @@ namespace UnityEngine
         static bool loading;
 
         public static int frameCount { get; private set; }
+        public static int scenesLoaded { get; private set; }
         public static string sceneName { get; private set; }
         /// <summary>Exceptions thrown by the scripts; the engine logs them and goes on, as Unity does.</summary>
         public static int exceptions;
@@ -38,6 +39,9 @@ namespace UnityEngine
         }
 
         public static void AddScene(string name, Action builder) { scenes[name] = builder; }
+
+        /// <summary>False for prefabs, their children and destroyed objects.</summary>
+        public static bool InScene(GameObject go) { return go.inScene; }
 
         /// <summary>An asset that scenes hand to Instantiate: not in the scene, never awoken.</summary>
         public static GameObject Prefab(string name)
@@ -126,6 +130,7 @@ namespace UnityEngine
             try { scenes[name](); }
             finally { loading = false; }
             sceneName = name;
+            scenesLoaded++;
             foreach (Component c in components.ToList()) Awake(c);
             pendingOperation.isDone = true;
         }
