@@ -22,6 +22,7 @@ public class AwardsScene : MonoBehaviour
     {
         num_infographics = Save.GetInt(Save.Int.num_infographics, 0);
         num_replays = Save.GetInt(Save.Int.special_replays, 0);
+        replaysText.text = num_replays.ToString();
 
         
     }

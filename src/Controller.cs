@@ -392,7 +392,7 @@ public class Controller : MonoBehaviour {
         {
             lineas.Add(entry.Key + ":" + entry.Value.personIndex);
         }
-        string.Join(",",lineas);
+        Debug.Log(string.Join(",",lineas));
     }
 
     private void BuildTileSet(int param){

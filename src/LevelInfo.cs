@@ -13,12 +13,11 @@ public class LevelInfo
     public int maxSeconds;
     public int maxSecondsD;
     /// <summary>
-    /// The initializer 1 never survives construction: the constructor always overwrites artSet,
-    /// defaulting to 0.
+    /// Counts from 1; the constructor always overwrites artSet, defaulting to 1.
     /// </summary>
     public int artSet = 1;
 
-    public LevelInfo(int numIs, string inName, string inText, Dictionary<TilePosition, int> inAgents, Dictionary<TilePosition, TileContent> inObjects, int inMaxSeconds = 30, int inMaxSecondsD = 30, int inArtSet = 0)
+    public LevelInfo(int numIs, string inName, string inText, Dictionary<TilePosition, int> inAgents, Dictionary<TilePosition, TileContent> inObjects, int inMaxSeconds = 30, int inMaxSecondsD = 30, int inArtSet = 1)
     {
         num = numIs;
         name = inName;

@@ -264,7 +264,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
                 {
-                    if ((f.IsPublic && !f.IsNotSerialized) || f.IsDefined(typeof(SerializeField))) yield return f;
+                    if ((f.IsPublic && !f.IsDefined(typeof(NonSerializedAttribute))) || f.IsDefined(typeof(SerializeField))) yield return f;
                 }
             }
         }
