@@ -43,9 +43,9 @@ namespace Example
                 int frames = (int)Math.Round(double.Parse(name, CultureInfo.InvariantCulture) * 60);
                 for (int i = 1; i < frames; i++) Engine.Frame();
             }
+            else if (command != "click" && command != "tap" && command != "send" && command != "show") Console.WriteLine("unknown command: " + command);
+            else if (target == null && name != null) Console.WriteLine("no active object " + name);
             else if (command == "show") Console.Write(Show(target));
-            else if (command != "click" && command != "tap" && command != "send") Console.WriteLine("unknown command: " + command);
-            else if (target == null) Console.WriteLine("no active object " + name);
             else if (command == "click") Click(target);
             else if (command == "tap")
             {
