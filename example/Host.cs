@@ -54,10 +54,12 @@ namespace Example
                 Input.Release();
             }
             else Send(target, words.Length > 2 ? words[2] : "", words.Length > 3 ? words[3] : null);
-            int loaded = Engine.scenesLoaded;
-            Engine.Frame();
-            // A scene loaded in that frame gets its first frame too, so its Start has run.
-            if (Engine.scenesLoaded != loaded) Engine.Frame();
+            // A scene loaded in a frame gets its first frame too, so its Start has run.
+            for (int loaded = -1; loaded != Engine.scenesLoaded;)
+            {
+                loaded = Engine.scenesLoaded;
+                Engine.Frame();
+            }
         }
 
         static void Click(GameObject target)
