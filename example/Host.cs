@@ -29,7 +29,17 @@ namespace Example
         {
             SceneBuilders.Register();
             Engine.LoadNow(scene);
-            Engine.Frame();
+            Frames();
+        }
+
+        // Runs a frame; a scene loaded in a frame gets its first frame too, so its Start has run.
+        static void Frames()
+        {
+            for (int loaded = -1; loaded != Engine.scenesLoaded;)
+            {
+                loaded = Engine.scenesLoaded;
+                Engine.Frame();
+            }
         }
 
         public static void Execute(string line)
@@ -54,12 +64,7 @@ namespace Example
                 Input.Release();
             }
             else Send(target, words.Length > 2 ? words[2] : "", words.Length > 3 ? words[3] : null);
-            // A scene loaded in a frame gets its first frame too, so its Start has run.
-            for (int loaded = -1; loaded != Engine.scenesLoaded;)
-            {
-                loaded = Engine.scenesLoaded;
-                Engine.Frame();
-            }
+            Frames();
         }
 
         static void Click(GameObject target)

@@ -145,14 +145,14 @@ namespace UnityEngine
         public T GetComponent<T>() { return components.Where(c => !c.destroyed).OfType<T>().FirstOrDefault(); }
         public T[] GetComponents<T>() { return components.Where(c => !c.destroyed).OfType<T>().ToArray(); }
 
+        // This object's own component, else the first in its active children, depth first.
         public T GetComponentInChildren<T>()
         {
-            if (!activeInHierarchy) return default(T);
             T own = GetComponent<T>();
             if (own != null) return own;
             foreach (Transform child in transform.children)
             {
-                T found = child.gameObject.GetComponentInChildren<T>();
+                T found = child.gameObject.activeSelf ? child.gameObject.GetComponentInChildren<T>() : default(T);
                 if (found != null) return found;
             }
             return default(T);
