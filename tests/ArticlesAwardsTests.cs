@@ -6,9 +6,10 @@ using static Tests.Game;
 
 namespace Tests
 {
-    public class ArticlesAwardsTests
+    public class ArticlesAwardsTests : System.IDisposable
     {
         public ArticlesAwardsTests() { Fresh(); }
+        public void Dispose() { Assert.Equal(0, Engine.exceptions); }
 
         static readonly Color Grey = new Color(.7f, .7f, .7f);
 

@@ -4,9 +4,10 @@ using static Tests.Game;
 
 namespace Tests
 {
-    public class HomeTests
+    public class HomeTests : System.IDisposable
     {
         public HomeTests() { Fresh(); }
+        public void Dispose() { Assert.Equal(0, Engine.exceptions); }
 
         [Fact]
         public void StartWithoutProgressDisablesContinueAndPlaysMusic()
@@ -94,6 +95,7 @@ namespace Tests
         public void ContinueLoadsLevels()
         {
             Save.SetInt(Save.Int.level_current, 7);
+            Save.SetString(Save.Str.liberated, "0,1,2,3");
             Start("Home");
             Do("click Continue");
             Assert.Equal("Levels", Engine.sceneName);

@@ -5,9 +5,10 @@ using static Tests.Game;
 
 namespace Tests
 {
-    public class LevelsStoryTests
+    public class LevelsStoryTests : System.IDisposable
     {
         public LevelsStoryTests() { Fresh(); }
+        public void Dispose() { Assert.Equal(0, Engine.exceptions); }
 
         static void Levels(int levelCurrent, string liberated = "0,1,2,3")
         {

@@ -6,9 +6,10 @@ using static Tests.Game;
 
 namespace Tests
 {
-    public class RescueTests
+    public class RescueTests : System.IDisposable
     {
         public RescueTests() { Fresh(); }
+        public void Dispose() { Assert.Equal(0, Engine.exceptions); }
 
         /// <summary>Starts a level as Levels does: its parameters, then Loading.</summary>
         public static void Rescue(int level, string extraAgents = "")

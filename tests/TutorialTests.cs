@@ -5,9 +5,10 @@ using static Tests.RescueTests;
 
 namespace Tests
 {
-    public class TutorialTests
+    public class TutorialTests : System.IDisposable
     {
         public TutorialTests() { Fresh(); }
+        public void Dispose() { Assert.Equal(0, Engine.exceptions); }
 
         static bool Blinking(string tile) { return Find(tile).transform.Find("targeter").gameObject.activeSelf; }
 
