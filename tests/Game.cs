@@ -44,6 +44,15 @@ namespace Tests
             return output.ToString();
         }
 
+        /// <summary>Starts a level as Levels does: its parameters, then Loading.</summary>
+        public static void Rescue(int level, string extraAgents = "")
+        {
+            Scenes.setParams(new Dictionary<string, string> { { "level_number", level.ToString() }, { "extra_agents", extraAgents }, { "load-scene", "Rescue" } });
+            Start("Loading");
+        }
+
+        public static object Anim(string name, string key) { return Find(name).GetComponent<Animator>().parameters[key]; }
+
         public static GameObject Find(string name) { return Host.Find(name); }
         public static bool Shown(string name) { return Host.Find(name) != null; }
 

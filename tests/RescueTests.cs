@@ -11,14 +11,6 @@ namespace Tests
         public RescueTests() { Fresh(); }
         public void Dispose() { Assert.Equal(0, Engine.exceptions); }
 
-        /// <summary>Starts a level as Levels does: its parameters, then Loading.</summary>
-        public static void Rescue(int level, string extraAgents = "")
-        {
-            Scenes.setParams(new Dictionary<string, string> { { "level_number", level.ToString() }, { "extra_agents", extraAgents }, { "load-scene", "Rescue" } });
-            Start("Loading");
-        }
-
-        public static object Anim(string name, string key) { return Find(name).GetComponent<Animator>().parameters[key]; }
         static TileContent.Type At(int c, int r) { return Controller.instance.GetTileContent(new TilePosition(c, r)).type; }
         static bool Marked(string tile) { return Find(tile).transform.Find("marker").gameObject.activeSelf; }
 
@@ -43,7 +35,7 @@ namespace Tests
             Assert.Equal(level.objects.Values.Count(o => o.type == TileContent.Type.Block), Object.FindObjectsOfType<Block>().Length);
             foreach (Agent extra in Object.FindObjectsOfType<Agent>().Where(a => a.personIndex >= 4 && a.state == Agent.State.Passive))
             {
-                Assert.False(level.agents.Keys.Concat(level.objects.Keys).Any(p => p.GetKey() == extra.tilePosition.GetKey()));
+                Assert.DoesNotContain(level.agents.Keys.Concat(level.objects.Keys), p => p.GetKey() == extra.tilePosition.GetKey());
                 Assert.Equal(TileContent.Type.Agent, At(extra.tilePosition.c, extra.tilePosition.r));
             }
             Assert.Equal("LEVEL 11", Text("LevelNum"));

@@ -48,7 +48,7 @@ namespace Tests
         public void LevelIsLostWhenFewerThanTwoAgentsCanAct()
         {
             Save.SetString(Save.Str.liberated, "0,1,2,3");
-            RescueTests.Rescue(6);
+            Rescue(6);
             Do("tap Agent1", "wait 0.6", "tap Agent2", "wait 0.6", "tap Agent3", "wait 15");
             Assert.Equal(2, Object.FindObjectsOfType<Agent>().Count(a => a.state == Agent.State.Fearful));
             Assert.False(Shown("LoseMenu"));
@@ -68,7 +68,7 @@ namespace Tests
             foreach (int level in new[] { 1, 6 })
             {
                 Fresh();
-                RescueTests.Rescue(level);
+                Rescue(level);
                 Assert.Contains("sprite background-1", Describe("Background"));
                 Assert.Equal(" playing rock-music", Describe("Music"));
                 Assert.Contains("sprite rock-tile-", Describe("Tile_11"));

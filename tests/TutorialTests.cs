@@ -1,7 +1,6 @@
 using UnityEngine;
 using Xunit;
 using static Tests.Game;
-using static Tests.RescueTests;
 
 namespace Tests
 {
