@@ -244,7 +244,7 @@ namespace UnityEngine
         internal void Resume()
         {
             if (done) return;
-            if (owner.destroyed || !owner.gameObject.activeInHierarchy) { Stop(); return; }
+            if (owner.destroyed) { Stop(); return; }
             if (Engine.frameCount <= yieldFrame) return;
             bool ready = true;
             if (waitingOn is WaitForSeconds) ready = Time.time + 0.0001f >= until;

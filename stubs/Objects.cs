@@ -116,6 +116,7 @@ namespace UnityEngine
             if (destroyed || activeSelf == value) return;
             activeSelf = value;
             if (value) AwakeTree();
+            else foreach (Coroutine co in Engine.coroutines.Where(co => !co.owner.gameObject.activeInHierarchy).ToList()) co.Stop();
         }
 
         internal Component Attach(Type type)
