@@ -50,11 +50,11 @@ namespace Example
             GameObject target = name == null ? null : Find(name);
             if (command == "wait")
             {
-                int frames = (int)Math.Round(double.Parse(name, CultureInfo.InvariantCulture) * 60);
-                for (int i = 1; i < frames; i++) Engine.Frame();
+                double.TryParse(name, NumberStyles.Float, CultureInfo.InvariantCulture, out double seconds);
+                for (int i = 1; i < Math.Round(seconds * 60); i++) Engine.Frame();
             }
             else if (command != "click" && command != "tap" && command != "send" && command != "show") Console.WriteLine("unknown command: " + command);
-            else if (target == null && name != null) Console.WriteLine("no active object " + name);
+            else if (target == null && (name != null || command != "show")) Console.WriteLine("no active object " + name);
             else if (command == "show") Console.Write(Show(target));
             else if (command == "click") Click(target);
             else if (command == "tap")

@@ -128,8 +128,8 @@ namespace Example
                 entry.onClick.AddListener(candidate.Click);
             }
             Btn(levels.agentsMenu.gameObject, "CloseMenu", levels);
-            levels.candidateBox = Prefab("CandidateBox");
-            levels.agentPrefab = Prefab("AgentFace");
+            levels.candidateBox = Engine.Prefab("CandidateBox");
+            levels.agentPrefab = Engine.Prefab("AgentFace");
 
             levels.statsTextShower = Obj("StatsText", root, false);
             Label(levels.statsTextShower, "text");
@@ -167,7 +167,7 @@ namespace Example
             articles.scroller = Obj("Scroller", root);
             articles.scrollContent = Obj("Content", articles.scroller);
             articles.articlesSpace = Obj("List", articles.scrollContent);
-            articles.articlePrefab = Prefab("Article");
+            articles.articlePrefab = Engine.Prefab("Article");
             Label(articles.articlePrefab, "Title");
             Btn(articles.articlePrefab, "MoreBot");
 
@@ -178,7 +178,7 @@ namespace Example
             articles.questionSection = Obj("QuestionSection", menu);
             articles.longArticleQuestion = Label(articles.questionSection, "Question");
             articles.longArticleOptions = Obj("Options", articles.questionSection);
-            articles.longArticleOptionPrefab = Btn(Prefab("Option"), "Option").gameObject;
+            articles.longArticleOptionPrefab = Btn(Engine.Prefab("Option"), "Option").gameObject;
             Label(articles.longArticleOptionPrefab, "Text");
             articles.correctAnswer = Obj("Correct", menu, false);
             articles.correctAnswerPlus = Obj("Plus", articles.correctAnswer);
@@ -206,7 +206,7 @@ namespace Example
             Obj("AndroidSocialShare").Add<AndroidSocialShare>();
             Infograph infograph = NewInfograph(root);
             awards.infogGrid = Obj("Grid", root);
-            awards.infogButtonPrefab = Btn(Prefab("InfographicButton"), "InfographicButton").gameObject;
+            awards.infogButtonPrefab = Btn(Engine.Prefab("InfographicButton"), "InfographicButton").gameObject;
             awards.replaysText = Label(root, "Replays");
             awards.backButton = Btn(root, "Back");
             awards.infographicMenu = NewMenu(root, "InfographicMenu");

@@ -87,7 +87,7 @@ namespace Example
             controller.questionAskSet = Obj("Ask", controller.replayPanel);
             controller.questionText = Label(controller.questionAskSet, "Question");
             controller.qOptionsPanel = Obj("Options", controller.questionAskSet);
-            controller.optionPrefab = Btn(Prefab("QuestionOption"), "QuestionOption").gameObject;
+            controller.optionPrefab = Btn(Engine.Prefab("QuestionOption"), "QuestionOption").gameObject;
             controller.optionPrefab.Add<QOptionBot>();
             Label(controller.optionPrefab, "Text");
             controller.questionWinSet = Obj("Right", controller.replayPanel, false);
@@ -124,7 +124,7 @@ namespace Example
 
         static GameObject TilePrefab()
         {
-            GameObject prefab = Prefab("Tile");
+            GameObject prefab = Engine.Prefab("Tile");
             Tile tile = prefab.Add<Tile>();
             prefab.Add<SpriteRenderer>();
             prefab.Add<BoxCollider2D>().size = new Vector2(1.6f, 1.5f);
@@ -142,7 +142,7 @@ namespace Example
 
         static GameObject AgentPrefab()
         {
-            GameObject prefab = Prefab("Agent");
+            GameObject prefab = Engine.Prefab("Agent");
             Agent agent = prefab.Add<Agent>();
             prefab.Add<Animator>();
             prefab.Add<BoxCollider2D>();
@@ -179,7 +179,7 @@ namespace Example
 
         static GameObject BlockPrefab()
         {
-            GameObject prefab = Prefab("Block");
+            GameObject prefab = Engine.Prefab("Block");
             Block block = prefab.Add<Block>();
             prefab.Add<Animator>();
             prefab.Add<BoxCollider2D>();
