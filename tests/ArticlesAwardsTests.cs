@@ -6,11 +6,8 @@ using static Tests.Game;
 
 namespace Tests
 {
-    public class ArticlesAwardsTests : System.IDisposable
+    public class ArticlesAwardsTests : GameTest
     {
-        public ArticlesAwardsTests() { Fresh(); }
-        public void Dispose() { Assert.Equal(0, Engine.exceptions); }
-
         static readonly Color Grey = new Color(.7f, .7f, .7f);
 
         static void OpenArticles()

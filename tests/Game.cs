@@ -11,6 +11,13 @@ using Xunit;
 
 namespace Tests
 {
+    /// <summary>Each test starts afresh and fails on any exception that the scripts threw.</summary>
+    public abstract class GameTest : IDisposable
+    {
+        protected GameTest() { Game.Fresh(); }
+        public void Dispose() { Assert.Equal(0, Engine.exceptions); }
+    }
+
     /// <summary>Starts a scene as the example does, on a fresh prefs file, and drives it with the example's commands.</summary>
     static class Game
     {

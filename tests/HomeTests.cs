@@ -4,11 +4,8 @@ using static Tests.Game;
 
 namespace Tests
 {
-    public class HomeTests : System.IDisposable
+    public class HomeTests : GameTest
     {
-        public HomeTests() { Fresh(); }
-        public void Dispose() { Assert.Equal(0, Engine.exceptions); }
-
         [Fact]
         public void StartWithoutProgressDisablesContinueAndPlaysMusic()
         {

@@ -5,11 +5,8 @@ using static Tests.Game;
 
 namespace Tests
 {
-    public class LevelsStoryTests : System.IDisposable
+    public class LevelsStoryTests : GameTest
     {
-        public LevelsStoryTests() { Fresh(); }
-        public void Dispose() { Assert.Equal(0, Engine.exceptions); }
-
         static void Levels(int levelCurrent, string liberated = "0,1,2,3")
         {
             Save.SetInt(Save.Int.level_current, levelCurrent);

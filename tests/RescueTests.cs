@@ -6,11 +6,8 @@ using static Tests.Game;
 
 namespace Tests
 {
-    public class RescueTests : System.IDisposable
+    public class RescueTests : GameTest
     {
-        public RescueTests() { Fresh(); }
-        public void Dispose() { Assert.Equal(0, Engine.exceptions); }
-
         static TileContent.Type At(int c, int r) { return Controller.instance.GetTileContent(new TilePosition(c, r)).type; }
         static bool Marked(string tile) { return Find(tile).transform.Find("marker").gameObject.activeSelf; }
 

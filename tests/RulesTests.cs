@@ -6,11 +6,8 @@ using static Tests.Game;
 
 namespace Tests
 {
-    public class RulesTests : System.IDisposable
+    public class RulesTests : GameTest
     {
-        public RulesTests() { Fresh(); }
-        public void Dispose() { Assert.Equal(0, Engine.exceptions); }
-
         [Fact]
         public void SavedListsSkipEmptyPiecesAndReadBadNumbersAsZero()
         {

@@ -4,11 +4,8 @@ using static Tests.Game;
 
 namespace Tests
 {
-    public class TutorialTests : System.IDisposable
+    public class TutorialTests : GameTest
     {
-        public TutorialTests() { Fresh(); }
-        public void Dispose() { Assert.Equal(0, Engine.exceptions); }
-
         static bool Blinking(string tile) { return Find(tile).transform.Find("targeter").gameObject.activeSelf; }
 
         [Fact]
