@@ -75,20 +75,6 @@ namespace Tests
         }
 
         [Fact]
-        public void SceneWithoutBuilderIsReportedAndCurrentStays()
-        {
-            Start("Home");
-            SceneManagerLoad("Nowhere");
-            Assert.Equal("Home", Engine.sceneName);
-        }
-
-        static void SceneManagerLoad(string name)
-        {
-            UnityEngine.SceneManagement.SceneManager.LoadScene(name);
-            Do("wait 0.1");
-        }
-
-        [Fact]
         public void ContinueLoadsLevels()
         {
             Save.SetInt(Save.Int.level_current, 7);

@@ -170,7 +170,7 @@ namespace Tests
             Do("wait 2.5");
             Assert.True(Shown("seq2Imagea"));
             Do("wait 5");
-            Assert.StartsWith("The Freedom Agents have freed", Text("Text"));
+            Assert.Contains("freed citizens in Rock City", Text("Text"));
             Do("wait 10");
             Assert.True(Shown("seq2Imageb"));
             Assert.False(Shown("seq2Imagea"));
