@@ -39,6 +39,7 @@ public class AwardsScene : MonoBehaviour
         {
             backButton.onClick.AddListener(() => { GoToLevels(); });
         }
+        Scenes.setParam("from", "");
 
         // Unlocked count is capped to the infographics that exist.
         if (num_infographics > Infograph.instance.list.Count)

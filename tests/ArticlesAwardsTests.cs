@@ -107,11 +107,13 @@ namespace Tests
             Assert.Contains("sprite infographic-big-4", Describe("Image"));
             Assert.Equal("", Scenes.getParam("open-award"));
             Save.SetString(Save.Str.liberated, "0,1,2,3");
+            Save.SetInt(Save.Int.level_current, 7);
             Do("click Close", "click Back");
             Assert.Equal("Levels", Engine.sceneName);
-            Scenes.setParam("from", "Home");
-            Do("click GoToAwards", "click Back");
+            Do("click GoToHome", "click Awards", "click Back");
             Assert.Equal("Home", Engine.sceneName);
+            Do("click Continue", "click GoToAwards", "click Back");
+            Assert.Equal("Levels", Engine.sceneName);
         }
 
         [Fact]

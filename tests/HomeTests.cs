@@ -114,12 +114,13 @@ namespace Tests
         }
 
         [Fact]
-        public void AwardsFromHomeSetsFromAndLoadsAwards()
+        public void AwardsFromHomeLoadsAwardsAndBackReturnsHome()
         {
             Start("Home");
             Do("click Awards");
-            Assert.Equal("Home", Scenes.getParam("from"));
             Assert.Equal("Awards", Engine.sceneName);
+            Do("click Back");
+            Assert.Equal("Home", Engine.sceneName);
         }
 
         [Fact]
