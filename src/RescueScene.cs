@@ -692,6 +692,13 @@ public class RescueScene : MonoBehaviour
         MenuManager.OpenMenu(tutorial4Panel);
     }
 
+    void TutorialSecuence5()
+    {
+        tutorialBox.Place(new Vector2(4f, -4f));
+        tutorialBox.SetText(Controller.instance.levelInfo.text);
+        tutorialBox.Show();
+    }
+
     /// <summary>
     /// Places the box diagonally from the agent, on the side facing the board centre, and points
     /// the arrow back at it.

@@ -94,8 +94,8 @@ namespace Tests
             Save.SetString(Save.Str.liberated, "0,1,2,3");
             Rescue(5);
             Do("wait 0.7");
-            Assert.False(Shown("TutorialBox"));
-            Do("click DestroyBlocks", "wait 1");
+            Assert.Equal("Practice what you just learned!", Text("Text"));
+            Do("tap TutorialBox", "click DestroyBlocks", "wait 1");
             Do("tap Agent1", "wait 0.6", "tap Agent2", "wait 0.6", "tap Agent3", "wait 0.6", "tap Agent4", "wait 0.6");
             Do("tap Agent3", "tap Tile_46", "wait 1", "tap Agent2", "tap Tile_44", "wait 1", "tap Agent1", "tap Tile_25", "wait 1");
             Do("tap Agent4", "tap Tile_59", "wait 1", "tap Agent1", "tap Tile_35", "wait 1", "tap Agent4", "tap Tile_55", "wait 1.5");
