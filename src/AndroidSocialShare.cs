@@ -91,8 +91,9 @@ public class AndroidSocialShare : MonoBehaviour
 
         }
 
-        // Waits only for focus to return, so OnShared fires whether or not the player picked a
-        // target.
+        // Waits for the chooser to take focus and then for focus to return, so OnShared fires
+        // whether or not the player picked a target.
+        yield return new WaitUntil(() => !isFocus);
         yield return new WaitUntil(() => isFocus);
 
         isProcessing = false;

@@ -259,9 +259,10 @@ public class ArticlesScene : MonoBehaviour
         // The article id is used as a position in list, so ids must equal list indices.
         string body = "Article on liberalism from 'Freedom Agents', a free-to-play casual mobile game about liberalism and freedom. : \n " + list[articleId].url;
 
-        AndroidSocialShare.instance.ShareText(message, body);
-        // PostShare removes itself after the first share callback.
-        AndroidSocialShare.instance.OnShared += PostShare;
+        // PostShare removes itself after the first share callback. A press while a share is
+        // pending starts none, so it adds no second PostShare.
+        if (AndroidSocialShare.instance.ShareText(message, body))
+            AndroidSocialShare.instance.OnShared += PostShare;
     }
 
     public void PostShare()

@@ -49,9 +49,8 @@ public class AwardsScene : MonoBehaviour
 
         float buttonSize = 290;
         int columns = 3;
-        // The division is integer before rounding, e.g. 7 infographics with 3 columns give 2 × 290
-        // = 580.
-        float totalSize = buttonSize * Mathf.RoundToInt((float)(Infograph.instance.list.Count / columns));
+        // A partial last row counts as a row, e.g. 7 infographics with 3 columns give 3 × 290 = 870.
+        float totalSize = buttonSize * Mathf.CeilToInt((float)Infograph.instance.list.Count / columns);
 
         for (int i = 0; i < Infograph.instance.list.Count; i++)
         {

@@ -532,10 +532,10 @@ public class Controller : MonoBehaviour {
             // the positions that were found.
             while (!found)
             {
-                int r = UnityEngine.Random.Range(1, numrows);
-                int col = UnityEngine.Random.Range(1, numcols);
+                int r = UnityEngine.Random.Range(1, numrows + 1);
+                int col = UnityEngine.Random.Range(1, numcols + 1);
                 string k = r.ToString() + col.ToString();
-                if (tileMap[k].type == TileContent.Type.Empty)
+                if (tileMap[k].type == TileContent.Type.Empty && !extraTps.Exists(tp => tp.GetKey() == k))
                 {
                     found = true;
                     extraTps.Add(new TilePosition(col, r));

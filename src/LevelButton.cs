@@ -45,7 +45,7 @@ public class LevelButton : MonoBehaviour {
   }
 
   /// <summary>
-  /// Grows from 1.0 to 1.1 in 0.005 steps, about 20 frames; Out resets the scale directly.
+  /// Grows from 1.0 to 1.1 in 0.005 steps, about 20 frames; Out stops it and resets the scale.
   /// </summary>
   private IEnumerator DoHover() {
     for (float i = 1f; i <= 1.1f; i += 0.005f) {
@@ -55,6 +55,7 @@ public class LevelButton : MonoBehaviour {
   }
 
   public void Out() {
+    StopAllCoroutines ();
     transform.localScale = new Vector2(1f, 1f);
   }
 

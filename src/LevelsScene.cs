@@ -90,7 +90,7 @@ public class LevelsScene : MonoBehaviour {
     int liberados = 0;
     // Ids 0 to 3 and ids outside People.list are skipped, so only freed helpers above index 3
     // become candidates. int.Parse throws if any entry is not a number.
-    foreach (string i in Save.GetString("liberated", "").Split(',')) {
+    foreach (string i in Save.GetString("liberated", "0,1,2,3").Split(',')) {
       int id = int.Parse(i);
       if (People.list.Length > id && id > 3) {
         candidates.Add (People.list [id]);

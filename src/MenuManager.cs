@@ -61,7 +61,9 @@ public class MenuManager : MonoBehaviour
             return;
         }
 
-        menuStack.Pop().gameObject.SetActive(false);
+        Menu top = menuStack.Pop();
+        if (top != null)
+            top.gameObject.SetActive(false);
         if (menuStack.Count > 0)
         {
             Menu m = menuStack.Peek();
@@ -82,7 +84,8 @@ public class MenuManager : MonoBehaviour
         {
             foreach (Menu m in menuStack)
             {
-                m.gameObject.SetActive(false);
+                if (m != null)
+                    m.gameObject.SetActive(false);
             }
         }
     }

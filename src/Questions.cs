@@ -154,6 +154,7 @@ public static class Questions
         int next = lastShown + 1;
         if (list.ContainsKey(next))
         {
+            lastShown = next;
             return list[next];
         }
         else

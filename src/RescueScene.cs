@@ -466,14 +466,13 @@ public class RescueScene : MonoBehaviour
             {
                 ag.OnEndAction -= Tut2WaitSurrounded;
             }
-        }
 
-        // A listener is added on every call, so each later end of action adds another listener,
-        // and Tut2Liberate can run several times per mode change.
-        Controller.instance.OnGameMode.AddListener(() =>
-        {
-            Tut2Liberate();
-        });
+            // Added once, when the slave is surrounded, so the liberate hint waits for that.
+            Controller.instance.OnGameMode.AddListener(() =>
+            {
+                Tut2Liberate();
+            });
+        }
     }
 
     void Tut2Liberate()

@@ -134,6 +134,8 @@ public class Tile : MonoBehaviour
 
     public void MakeTarget()
     {
+        if (pulser != null)
+            StopCoroutine(pulser);
         pulser = DoMakeTarget();
         StartCoroutine(pulser);
 

@@ -222,6 +222,11 @@ namespace UnityEngine
             foreach (Coroutine co in Engine.coroutines.Where(c => c.owner == this && c.routine == routine).ToList()) co.Stop();
         }
 
+        public void StopAllCoroutines()
+        {
+            foreach (Coroutine co in Engine.coroutines.Where(c => c.owner == this).ToList()) co.Stop();
+        }
+
         public void Invoke(string methodName, float time)
         {
             Engine.invokes.Add(new Engine.Invocation { owner = this, method = methodName, at = Time.time + time });

@@ -75,10 +75,10 @@ namespace Tests
         [Fact]
         public void GoToLevelsLoadsLevels()
         {
-            Save.SetString(Save.Str.liberated, "0,1,2,3");
             OpenArticles();
             Do("click GoToLevels");
             Assert.Equal("Levels", Engine.sceneName);
+            Assert.Equal("0", Text("Agents"));
         }
 
         [Fact]
@@ -88,6 +88,7 @@ namespace Tests
             Save.SetInt(Save.Int.special_replays, 5);
             Start("Awards");
             Assert.Equal(20, Find("Grid").transform.childCount);
+            Assert.Equal(7 * 290f, Find("Grid").GetComponent<RectTransform>().sizeDelta.y);
             Assert.Contains("sprite infographic-2", Describe("InfographicButton(Clone)#2"));
             Assert.Contains("sprite infographic-locked", Describe("InfographicButton(Clone)#3"));
             Assert.Equal("5", Text("Replays"));

@@ -42,6 +42,10 @@ namespace Tests
             Assert.True(Shown("TimeExtender"));
 
             Fresh();
+            Rescue(6, string.Join(",", Enumerable.Range(4, 30)));
+            List<string> tiles = Object.FindObjectsOfType<Agent>().Select(a => a.tilePosition.GetKey()).ToList();
+            Assert.Equal(35, tiles.Distinct().Count());
+            Fresh();
             Rescue(11);
             Assert.True(Shown("Snow") && !Shown("Leaves"));
             Fresh();

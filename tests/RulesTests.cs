@@ -24,6 +24,7 @@ namespace Tests
         {
             Questions.lastShown = 0;
             Assert.Equal(1, Questions.Next().number);
+            Assert.Equal(2, Questions.Next().number);
             Questions.lastShown = 20;
             Assert.Equal(21, Questions.Next().number);
             Questions.lastShown = 21;

@@ -46,7 +46,9 @@ namespace Tests
             Do("tap Agent1", "tap Agent1", "tap Block1", "wait 1");
             Assert.StartsWith("Now finish positioning", Text("Text"));
             Assert.False(Shown("Block1"));
-            Do("tap Agent2", "tap Tile_36", "wait 1", "tap Agent1", "tap Tile_25", "wait 1", "tap Agent4", "tap Tile_410", "wait 1");
+            Do("tap Agent2", "tap Tile_36", "wait 1", "tap Agent1", "tap Agent1");
+            Assert.StartsWith("Now finish positioning", Text("Text"));
+            Do("tap Agent4", "tap Agent1", "tap Tile_25", "wait 1", "tap Agent4", "tap Tile_410", "wait 1");
             Do("tap Agent1", "tap Tile_45", "wait 1.5", "tap Agent4", "tap Tile_47", "wait 1.5");
             Assert.StartsWith("Tap <color=aqua>TWICE</color> on any available agent", Text("Text"));
             Do("tap Agent3", "tap Agent3");
