@@ -800,7 +800,7 @@ public class Agent : MonoBehaviour {
 		// minus one gives index 6. Values at or below 0.05 give index 0, and indices past the
 		// array end clamp to the last sprite.
 		int maxSeconds = this.state == State.Fearful ? this.maxSecondsD : this.maxSeconds;
-		int theState = Mathf.RoundToInt ( (float) (seconds) / (float) (maxSeconds) * 10);
+		int theState = Mathf.RoundToInt ((float) seconds / maxSeconds * 10);
 		theState = theState > 0 ? theState - 1 : 0;
 		theState = theState < timerStates.Length ? theState : timerStates.Length - 1;
 		this.timeShower.sprite = timerStates [theState];

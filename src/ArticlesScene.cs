@@ -210,7 +210,7 @@ public class ArticlesScene : MonoBehaviour
             MenuManager.OnClose += AnimateLiberates;
 
             correctAnswer.SetActive(true);
-            iTween.ScaleFrom(correctAnswerPlus, (Vector2)new Vector2(0.1f, 0.1f), .6f);
+            iTween.ScaleFrom(correctAnswerPlus, new Vector2(0.1f, 0.1f), .6f);
 
 
         }

@@ -405,7 +405,7 @@ public class Controller : MonoBehaviour {
                 var pos = new Vector2(xPos, yPos);
 
                 //Instancia de tile
-                var objTile = (GameObject)Instantiate(tile, tileSet.transform);
+                var objTile = Instantiate(tile, tileSet.transform);
                 objTile.transform.localPosition = pos;
                 objTile.name = "Tile_" + row + col;
                 objTile.GetComponent < Tile > ().tilePosition = new TilePosition(col, row);
@@ -432,7 +432,7 @@ public class Controller : MonoBehaviour {
 
 
             //Instancia de agente
-            var objAgent = (GameObject)Instantiate(agent, agentSet.transform);
+            var objAgent = Instantiate(agent, agentSet.transform);
             var pos = new Vector2(xPos, yPos);
             objAgent.transform.localPosition = pos;
             Person person = People.list[entry.Value];
@@ -487,7 +487,7 @@ public class Controller : MonoBehaviour {
                 yPos = -1 * ((tpCandidate.r - 1) * tileHeight);
 
                 //Instancia de agente
-                var objAgent = (GameObject)Instantiate(agent, agentSet.transform);
+                var objAgent = Instantiate(agent, agentSet.transform);
                 var pos = new Vector2(xPos, yPos);
                 objAgent.transform.localPosition = pos;
                 Person person = People.list[entry.Value.personIndex];
@@ -553,7 +553,7 @@ public class Controller : MonoBehaviour {
             yPos = -1 * ((extraTp.r - 1) * tileHeight);
 
             //Instancia de agente
-            var objAgent = (GameObject)Instantiate(agent, agentSet.transform);
+            var objAgent = Instantiate(agent, agentSet.transform);
             var pos = new Vector2(xPos, yPos);
             objAgent.transform.localPosition = pos;
             // j starts at 1, so person j - 1 pairs with the j-th found position.

@@ -239,7 +239,7 @@ public class Infograph : MonoBehaviour
         int realIndex = index % list.Count;
 
         // Any value works here. Its text is never empty, and that is what lets PostShare run.
-        int randomCode = Mathf.FloorToInt(UnityEngine.Random.Range(0,999999));
+        int randomCode = UnityEngine.Random.Range(0,999999);
 		shareCode = randomCode.ToString();
 
 		string subject = "Infographic from 'Freedom Agents'";
