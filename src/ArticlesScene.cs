@@ -82,23 +82,17 @@ public class ArticlesScene : MonoBehaviour
     IEnumerator GetArticlesLocal()
     {
         Debug.Log("GetArticlesLocal");
-        int childCount = articlesSpace.transform.childCount;
         yield return new WaitForSeconds(0.1f);
 
         list = ArticleReader.ParseInResources();
 
-        int limit = list.Count;
-
-        int i = 0;
         foreach (Transform item in articlesSpace.transform)
         {
             Destroy(item.gameObject);
-            i++;
         }
 
 
 
-        int j = 0;
         foreach (ArticleReader.Article art in list)
         {
 
@@ -116,8 +110,6 @@ public class ArticlesScene : MonoBehaviour
             {
                 go.transform.Find("Title").GetComponent<Text>().color = new Color(.7f, .7f, .7f);
             }
-
-            j++;
 
         }
 

@@ -1273,8 +1273,6 @@ public class Controller : MonoBehaviour {
         }
         Save.SaveAttempts(attempts);
 
-        Save.GetInt(Save.Int.level_current, 0);
-
 
 
         // Game over is checked before the currentlyLosing guard, on every call to Lost. It needs

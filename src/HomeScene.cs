@@ -133,8 +133,7 @@ public class HomeScene : MonoBehaviour
     {
         bool curr = Save.GetBool("sound", true);
 
-        bool to = !curr ? true : false;
-        SetSound(to);
+        SetSound(!curr);
 
     }
 

@@ -68,7 +68,7 @@ public static class Save
 
     public static string GetString(string key, string def)
     {
-        return PlayerPrefs.GetString(key.ToString(), def);
+        return PlayerPrefs.GetString(key, def);
     }
 
     public static string GetString(Str strKey, string def)

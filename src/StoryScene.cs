@@ -398,7 +398,6 @@ public class StoryScene : MonoBehaviour
     {
         // The Loading scene is told through "load-scene" which scene to open next.
         Scenes.setParam("load-scene", "Rescue");
-        Scenes.getSceneParameters();
         SceneManager.LoadScene("Loading");
     }
 
