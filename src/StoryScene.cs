@@ -96,7 +96,7 @@ public class StoryScene : MonoBehaviour
     /// </summary>
     public void FadeIn(Callback afterDo)
     {
-        iTween.ValueTo(gameObject, iTween.Hash(new object[] {"from", 1f, "to", 0f, "time", 1.5f, "delay", 0.5f, "easetype", iTween.EaseType.easeInExpo, "onupdate", "DoFade", "oncomplete", afterDo.Method.Name}));
+        iTween.ValueTo(gameObject, iTween.Hash("from", 1f, "to", 0f, "time", 1.5f, "delay", 0.5f, "easetype", iTween.EaseType.easeInExpo, "onupdate", "DoFade", "oncomplete", afterDo.Method.Name));
     }
 
     /// <summary>
@@ -115,7 +115,7 @@ public class StoryScene : MonoBehaviour
     /// </summary>
     public void FadeOut(Callback afterDo)
     {
-        iTween.ValueTo(gameObject, iTween.Hash(new object[] {"from", 0f, "to", 1f, "time", fadeOutTime, "delay", 0.1f, "easetype", iTween.EaseType.easeInExpo, "onupdate", "DoFade", "oncomplete", afterDo.Method.Name}));
+        iTween.ValueTo(gameObject, iTween.Hash("from", 0f, "to", 1f, "time", fadeOutTime, "delay", 0.1f, "easetype", iTween.EaseType.easeInExpo, "onupdate", "DoFade", "oncomplete", afterDo.Method.Name));
     }
 
     // write text in text box
@@ -186,17 +186,17 @@ public class StoryScene : MonoBehaviour
         seq1Imagea.transform.localScale = new Vector3(1.6f, 1.6f, 1f); // Set zoom state
         seq1Imagea.SetActive(true); // Open image
 
-        FadeIn(new Callback(Seq1b));
+        FadeIn(Seq1b);
     }
     public void Seq1b()
     {
         // Image a was already activated in Seq1 before the fade started.
         seq1Imagea.SetActive(true); // Makes sure its active
-        iTween.ScaleTo(seq1Imagea, iTween.Hash(new object[] { "scale", new Vector3(1f, 1f, 1f), "time", 8f, "delay", 0.4f, "easetype", iTween.EaseType.easeOutSine }));
+        iTween.ScaleTo(seq1Imagea, iTween.Hash("scale", new Vector3(1f, 1f, 1f), "time", 8f, "delay", 0.4f, "easetype", iTween.EaseType.easeOutSine));
 
         var sqPanelText = new string[] { "A place defined by the great rocks that surround this city, ",
                                          "this is where the Freedom Agents will begin their mission to set Orwellia’s citizens free." };
-        StartCoroutine(TextPanel(seqBottomPanel, 1f, sqPanelText, new Callback(Seq1c)));
+        StartCoroutine(TextPanel(seqBottomPanel, 1f, sqPanelText, Seq1c));
     }
     public void Seq1c()
     {
@@ -204,16 +204,16 @@ public class StoryScene : MonoBehaviour
         seq1Imagea.SetActive(false);
         seq1Imageb.SetActive(true);
         seq1Imageb.transform.localScale = new Vector3(1.6f, 1.6f, 1f); // Set zoom state
-        iTween.ScaleTo(seq1Imageb, iTween.Hash(new object[] { "scale", new Vector3(1f, 1f, 1f), "time", 8f, "delay", 0.4f, "easetype", iTween.EaseType.easeOutSine }));
+        iTween.ScaleTo(seq1Imageb, iTween.Hash("scale", new Vector3(1f, 1f, 1f), "time", 8f, "delay", 0.4f, "easetype", iTween.EaseType.easeOutSine));
 
         var sqPanelText = new string[] { "Your mission: set free citizens of the different areas of this city:", "Rockwell, Rockburg, Rockstadt, Rockholm, Rockfort." };
-        StartCoroutine(TextPanel(seqBottomPanel, 1f, sqPanelText, new Callback(Seq1d)));
+        StartCoroutine(TextPanel(seqBottomPanel, 1f, sqPanelText, Seq1d));
     }
 
     private void Seq1d()
     {
         // Sequences 1 to 3 all end by fading to black and loading the rescue level.
-        FadeOut(new Callback(ToRescue));
+        FadeOut(ToRescue);
     }
 
     /**** Sequence 2 ****/
@@ -222,16 +222,16 @@ public class StoryScene : MonoBehaviour
         seq2Imagea.transform.localScale = new Vector3(1.6f, 1.6f, 1f); // Set zoom state
         seq2Imagea.SetActive(true); // Open image
 
-        FadeIn(new Callback(Seq2b));
+        FadeIn(Seq2b);
     }
     public void Seq2b()
     {
         seq2Imagea.SetActive(true); // Makes sure its active
-        iTween.ScaleTo(seq2Imagea, iTween.Hash(new object[] { "scale", new Vector3(1f, 1f, 1f), "time", 8f, "delay", 0.4f, "easetype", iTween.EaseType.easeOutSine }));
+        iTween.ScaleTo(seq2Imagea, iTween.Hash("scale", new Vector3(1f, 1f, 1f), "time", 8f, "delay", 0.4f, "easetype", iTween.EaseType.easeOutSine));
 
         var sqPanelText = new string[] { "The Freedom Agents have freed citizens in Rock City, and now they are going north. ",
                                          "There, they will find a less friendly climate and greater challenges." };
-        StartCoroutine(TextPanel(seqTopPanel, 1f, sqPanelText, new Callback(Seq2c)));
+        StartCoroutine(TextPanel(seqTopPanel, 1f, sqPanelText, Seq2c));
     }
     public void Seq2c()
     {
@@ -239,15 +239,15 @@ public class StoryScene : MonoBehaviour
         seq2Imagea.SetActive(false);
         seq2Imageb.SetActive(true);
         seq2Imageb.transform.localScale = new Vector3(1.6f, 1.6f, 1f); // Set zoom state
-        iTween.ScaleTo(seq2Imageb, iTween.Hash(new object[] { "scale", new Vector3(1f, 1f, 1f), "time", 8f, "delay", 0.4f, "easetype", iTween.EaseType.easeOutSine }));
+        iTween.ScaleTo(seq2Imageb, iTween.Hash("scale", new Vector3(1f, 1f, 1f), "time", 8f, "delay", 0.4f, "easetype", iTween.EaseType.easeOutSine));
 
         var sqPanelText = new string[] { "You must release the citizens of Icebay, Icedorf, Icepeak, Iceburg and Icebrough, to move on." };
-        StartCoroutine(TextPanel(seqTopPanel, 1f, sqPanelText, new Callback(Seq2d)));
+        StartCoroutine(TextPanel(seqTopPanel, 1f, sqPanelText, Seq2d));
     }
 
     private void Seq2d()
     {
-        FadeOut(new Callback(ToRescue));
+        FadeOut(ToRescue);
     }
 
     /**** Sequence 3 ****/
@@ -256,15 +256,15 @@ public class StoryScene : MonoBehaviour
         seq3Imagea.transform.localScale = new Vector3(1.6f, 1.6f, 1f); // Set zoom state
         seq3Imagea.SetActive(true); // Open image
 
-        FadeIn(new Callback(Seq3b));
+        FadeIn(Seq3b);
     }
     public void Seq3b()
     {
         seq3Imagea.SetActive(true); // Makes sure its active
-        iTween.ScaleTo(seq3Imagea, iTween.Hash(new object[] { "scale", new Vector3(1f, 1f, 1f), "time", 8f, "delay", 0.4f, "easetype", iTween.EaseType.easeOutSine }));
+        iTween.ScaleTo(seq3Imagea, iTween.Hash("scale", new Vector3(1f, 1f, 1f), "time", 8f, "delay", 0.4f, "easetype", iTween.EaseType.easeOutSine));
 
         var sqPanelText = new string[] { "The Freedom Agents have triumphed once again,  ", "but the leader of Orwellia has set more obstacles to prevent people from being freed." };
-        StartCoroutine(TextPanel(seqBottomPanel, 1f, sqPanelText, new Callback(Seq3c)));
+        StartCoroutine(TextPanel(seqBottomPanel, 1f, sqPanelText, Seq3c));
     }
     public void Seq3c()
     {
@@ -272,18 +272,18 @@ public class StoryScene : MonoBehaviour
         seq3Imagea.SetActive(false);
         seq3Imageb.SetActive(true);
         seq3Imageb.transform.localScale = new Vector3(1.6f, 1.6f, 1f); // Set zoom state
-        iTween.ScaleTo(seq3Imageb, iTween.Hash(new object[] { "scale", new Vector3(1f, 1f, 1f), "time", 8f, "delay", 0.4f, "easetype", iTween.EaseType.easeOutSine }));
+        iTween.ScaleTo(seq3Imageb, iTween.Hash("scale", new Vector3(1f, 1f, 1f), "time", 8f, "delay", 0.4f, "easetype", iTween.EaseType.easeOutSine));
 
         var sqPanelText = new string[] { "Now is the time to free those citzens from Forestwood, Forestdorf, Forestyork, Foreststadt and Forestland." };
         // This chapter's second text moves to the middle panel, so the bottom panel from the first
         // text is hidden.
         seqBottomPanel.SetActive(false);
-        StartCoroutine(TextPanel(seqMiddlePanel, 1f, sqPanelText, new Callback(Seq3d)));
+        StartCoroutine(TextPanel(seqMiddlePanel, 1f, sqPanelText, Seq3d));
     }
 
     private void Seq3d()
     {
-        FadeOut(new Callback(ToRescue));
+        FadeOut(ToRescue);
     }
 
     /**** Sequence 4 ****/
@@ -292,14 +292,14 @@ public class StoryScene : MonoBehaviour
         seq4Image.transform.localScale = new Vector3(1.9f, 1.9f, 1f); // Set zoom state
         seq4Image.SetActive(true); // Open image
 
-        FadeIn(new Callback(Seq4b));
+        FadeIn(Seq4b);
     }
     public void Seq4b()
     {
-        iTween.ScaleTo(seq4Image, iTween.Hash(new object[] { "scale", new Vector3(1f, 1f, 1f), "time", 10f, "delay", 0.9f, "easetype", iTween.EaseType.easeOutSine }));
+        iTween.ScaleTo(seq4Image, iTween.Hash("scale", new Vector3(1f, 1f, 1f), "time", 10f, "delay", 0.9f, "easetype", iTween.EaseType.easeOutSine));
 
         var sqPanelText = new string[] { "Final Round! To complete their mission the Freedom Agents must release: ", "Freecity, Freebay, Freehill and City of Freedom" };
-        StartCoroutine(TextPanel(seqTopPanel, 1f, sqPanelText, new Callback(Seq4c)));
+        StartCoroutine(TextPanel(seqTopPanel, 1f, sqPanelText, Seq4c));
     }
 
     private void Seq4c()
@@ -312,7 +312,7 @@ public class StoryScene : MonoBehaviour
     {
         // Set before FadeOut reads it, giving the last chapter a slower 4 s fade instead of 2.5 s.
         fadeOutTime = 4f;
-        FadeOut(new Callback(ToRescue));
+        FadeOut(ToRescue);
     }
 
     /**** Sequence Bad end 1 ****/
@@ -323,19 +323,19 @@ public class StoryScene : MonoBehaviour
 
         // The bad ending shows its first line before the fade-in, over the still-dark cover.
         var sqPanelText = new string[] { "Today Orwellia has lost the last ray of hope. " };
-        StartCoroutine(TextPanel(seqMiddlePanel, 1f, sqPanelText, new Callback(SeqBad1b)));
+        StartCoroutine(TextPanel(seqMiddlePanel, 1f, sqPanelText, SeqBad1b));
     }
     private void SeqBad1b()
     {
-        FadeIn(new Callback(SeqBad1c));
+        FadeIn(SeqBad1c);
     }
     private void SeqBad1c()
     {
         seqMiddlePanel.SetActive(false);
-        iTween.ScaleTo(badEnd1, iTween.Hash(new object[] { "scale", new Vector3(1f, 1f, 1f), "time", 14f, "delay", 1f, "easetype", iTween.EaseType.easeOutSine }));
+        iTween.ScaleTo(badEnd1, iTween.Hash("scale", new Vector3(1f, 1f, 1f), "time", 14f, "delay", 1f, "easetype", iTween.EaseType.easeOutSine));
 
         var sqPanelText = new string[] { "The Freedom Agents have fallen and the inhabitants of Orwellia have lost their freedoms again.", "Play again and attempt to keep the largest number of freed citizens as possible... ", "...all the way until the end to unlock the happy ending of this game. " };
-		StartCoroutine(TextPanel(seqBottomPanel, 1f, sqPanelText, new Callback(SeqBad1d)));
+		StartCoroutine(TextPanel(seqBottomPanel, 1f, sqPanelText, SeqBad1d));
     }
 
 	private void SeqBad1d()
@@ -350,15 +350,15 @@ public class StoryScene : MonoBehaviour
         goodEnd1.transform.localScale = new Vector3(1.6f, 1.6f, 1f); // Set zoom state
         goodEnd1.SetActive(true); // Open image
 
-        FadeIn(new Callback(SeqGood2));
+        FadeIn(SeqGood2);
     }
 
     private void SeqGood2()
     {
-        iTween.ScaleTo(goodEnd1, iTween.Hash(new object[] { "scale", new Vector3(1f, 1f, 1f), "time", 14f, "delay", 1f, "easetype", iTween.EaseType.easeOutSine }));
+        iTween.ScaleTo(goodEnd1, iTween.Hash("scale", new Vector3(1f, 1f, 1f), "time", 14f, "delay", 1f, "easetype", iTween.EaseType.easeOutSine));
 
         var sqPanelText = new string[] { "The Freedom Agents have completed their mission and returned freedoms to the citizens of Orwellia.", "The freed citizens exerted their freedoms and faced together the tyrant governing Orwellia.", "The tyrant had no other choice but to flee." };
-		StartCoroutine(TextPanel(seqBottomPanel, 1f, sqPanelText, new Callback(SeqGood3)));
+		StartCoroutine(TextPanel(seqBottomPanel, 1f, sqPanelText, SeqGood3));
     }
 
     private void SeqGood3()
@@ -367,16 +367,16 @@ public class StoryScene : MonoBehaviour
 		goodEnd1.SetActive(false);
         goodEnd2.transform.localScale = new Vector3(1.6f, 1.6f, 1f); // Set zoom state
         goodEnd2.SetActive(true); // Open image
-        iTween.ScaleTo(goodEnd2, iTween.Hash(new object[] { "scale", new Vector3(1f, 1f, 1f), "time", 14f, "delay", 1f, "easetype", iTween.EaseType.easeOutSine }));
+        iTween.ScaleTo(goodEnd2, iTween.Hash("scale", new Vector3(1f, 1f, 1f), "time", 14f, "delay", 1f, "easetype", iTween.EaseType.easeOutSine));
 
         var sqPanelText = new string[] { "The happy and free citizens renamed the land as Freeland.", "From now on, these citizens can exert their human rights without fear and without oppression.", "However, there are still many people living under the oppression of a dictator in the world. ", "You as a Freedom Agent must continue the mission of returning freedom to those who live without it." };
-        StartCoroutine(TextPanel(seqTopPanel, 1f, sqPanelText, new Callback(SeqGood4)));
+        StartCoroutine(TextPanel(seqTopPanel, 1f, sqPanelText, SeqGood4));
     }
 
     private void SeqGood4()
     {
         // Fades the top panel and its text out over 4 s through ITAlphaTop.
-        iTween.ValueTo(gameObject, iTween.Hash(new object[] { "from", 1f, "to", 0f, "time", 4f, "onupdate", "ITAlphaTop" }));
+        iTween.ValueTo(gameObject, iTween.Hash("from", 1f, "to", 0f, "time", 4f, "onupdate", "ITAlphaTop"));
 		// Shown at once, while the panel is still fading.
 		creditsButton.gameObject.SetActive(true);
     }
