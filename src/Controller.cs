@@ -169,9 +169,9 @@ public class Controller : MonoBehaviour {
         {
             if (str.Length == 0)
                 continue;
-            int sum = Int32.Parse(str);
-            if (sum >= 4)
-                extraAgents.Add(People.list[sum]);
+            int personIndex = Int32.Parse(str);
+            if (personIndex >= 4)
+                extraAgents.Add(People.list[personIndex]);
         }
 
         //Init
@@ -1204,10 +1204,10 @@ public class Controller : MonoBehaviour {
         }
 
         //Hacer un arreglo dic
-        Tile[] listt = FindObjectsOfType<Tile>();
+        Tile[] tiles = FindObjectsOfType<Tile>();
         //Hacer error a etps
         foreach (TilePosition etp in etps) {
-            foreach (Tile t in listt) {
+            foreach (Tile t in tiles) {
                 if (t.tilePosition.r == etp.r && t.tilePosition.c == etp.c) {
                     t.Error(true);
                 }
@@ -1215,7 +1215,7 @@ public class Controller : MonoBehaviour {
         }
         yield return new WaitForSeconds(0.7f);
         foreach (TilePosition etp in etps) {
-            foreach (Tile t in listt) {
+            foreach (Tile t in tiles) {
                 if (t.tilePosition.r == etp.r && t.tilePosition.c == etp.c) {
                     t.Error(false);
                 }

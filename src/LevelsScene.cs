@@ -146,12 +146,12 @@ public class LevelsScene : MonoBehaviour {
 
   public void GoToRescue() {
     List<int> extra_agents_r = new List<int>();
-    int num_agents_google = 0;
+    int num_agents_added = 0;
     foreach (Person p in candidates) {
       // Takes the first numPrepareAgents candidates in the order they were loaded.
-      if (numPrepareAgents <= num_agents_google) break;
+      if (numPrepareAgents <= num_agents_added) break;
       extra_agents_r.Add(p.index);
-      num_agents_google++;
+      num_agents_added++;
     }
     string extra_agents = string.Join(",", extra_agents_r);
     Dictionary<string, string> scene_params = new Dictionary<string, string>();
