@@ -26,7 +26,7 @@ public class LevelButton : MonoBehaviour {
     }
   }
 
-  Button thisButton   ;
+  Button thisButton;
 
   void Start() {
     thisButton = GetComponent<Button>();

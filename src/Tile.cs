@@ -59,7 +59,7 @@ public class Tile : MonoBehaviour
         // The int overload of Random.Range excludes the max, so rand is always a valid index.
         int rand = Random.Range(0, sprites.Length);
 
-         Sprite picked = sprites[rand];
+        Sprite picked = sprites[rand];
         this.GetComponent<SpriteRenderer>().sprite = picked;
     }
 
